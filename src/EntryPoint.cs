@@ -64,40 +64,40 @@ public sealed class EntryPoint : IFrontPlugin
             .Enrich.WithProperty("SourceName", "plugin")
             .Enrich.WithProperty("ReleaseVersion", "0.4.28")
             .Enrich.WithProperty("ReleaseType", "dev")
-            .WriteTo.Sentry(item =>
+            .WriteTo.Sentry(options =>
             {
-                item.Dsn = "https://publickey@sentry.example/0";
-                item.SendDefaultPii = true;
-                item.StackTraceMode = StackTraceMode.Enhanced;
-                item.MaxBreadcrumbs = 300;
-                item.Environment = "dev";
-                item.Release = "0.4.28";
-                item.MinimumBreadcrumbLevel = LogEventLevel.Information;
+                options.Dsn = "https://publickey@sentry.example/0";
+                options.SendDefaultPii = true;
+                options.StackTraceMode = StackTraceMode.Enhanced;
+                options.MaxBreadcrumbs = 300;
+                options.Environment = "dev";
+                options.Release = "0.4.28";
+                options.MinimumBreadcrumbLevel = LogEventLevel.Information;
                 // Warnings and above become tracker events; Information and above are kept only as
                 // breadcrumbs attached to those events, at most 300 of them.
-                item.MinimumEventLevel = LogEventLevel.Warning;
-                item.DefaultTags.Add("ProjectName", "iiko-fps");
-                item.DefaultTags.Add("SourceName", "plugin");
-                item.DefaultTags.Add("ReleaseVersion", "0.4.28");
-                item.DefaultTags.Add("ReleaseType", "dev");
+                options.MinimumEventLevel = LogEventLevel.Warning;
+                options.DefaultTags.Add("ProjectName", "iiko-fps");
+                options.DefaultTags.Add("SourceName", "plugin");
+                options.DefaultTags.Add("ReleaseVersion", "0.4.28");
+                options.DefaultTags.Add("ReleaseType", "dev");
 
                 // Terminal and restaurant tags are read once, when the logger is built, so every
                 // event carries them without looking them up again.
-                AddIikoTags(item);
+                AddIikoTags(options);
             })
             .WriteTo.IikoSink(null)
             .CreateLogger();
     }
 
-    private static void AddIikoTags(SentrySerilogOptions item)
+    private static void AddIikoTags(SentrySerilogOptions options)
     {
         var hostTerminal = PluginContext.Operations.GetHostTerminal();
-        item.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
-        item.DefaultTags.Add("TerminalName", hostTerminal.Name);
+        options.DefaultTags.Add("TerminalId", hostTerminal.Id.ToString());
+        options.DefaultTags.Add("TerminalName", hostTerminal.Name);
 
         var restaurant = PluginContext.Operations.GetHostRestaurant();
-        item.DefaultTags.Add("CompanyName", restaurant.CompanyName);
-        item.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
+        options.DefaultTags.Add("CompanyName", restaurant.CompanyName);
+        options.DefaultTags.Add("DepartmentId", restaurant.DepartmentId.ToString());
     }
 
     public void Dispose()
